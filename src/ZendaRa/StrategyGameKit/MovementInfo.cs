@@ -1,0 +1,23 @@
+namespace ZendaRa.StrategyGameKit
+{
+		/// <summary>
+		/// A name and description pair; only subclasses can change them after construction.
+		/// </summary>
+		public class MovementInfo
+		{
+				public MovementInfo(string name, string description){
+						Name = name;
+						Description = description;
+				}
+
+				public string Name {
+						get;
+						protected set;
+				}
+
+				public string Description {
+						get;
+						protected set;
+				}
+		}
+}
