@@ -1,0 +1,11 @@
+namespace ZendaRa
+{
+    public enum Direction
+    {
+        None,
+        Left,
+        Right,
+        Up,
+        Down
+    }
+}

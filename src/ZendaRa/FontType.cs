@@ -1,0 +1,8 @@
+namespace ZendaRa
+{
+    public enum FontType
+    {
+        Normal,
+        Title
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZendaRa.StrategyGameKit
+{
+	public enum AttackType
+	{
+		NormalAttack,
+		Skill,
+		PassiveAttack,
+		ACTIVE
+	}
+}

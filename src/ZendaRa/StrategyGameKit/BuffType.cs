@@ -1,0 +1,7 @@
+namespace ZendaRa.StrategyGameKit
+{
+	public enum BuffType
+	{
+		Cure
+	}
+}

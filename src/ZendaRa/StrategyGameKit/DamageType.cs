@@ -1,0 +1,8 @@
+namespace ZendaRa.StrategyGameKit
+{
+	public enum DamageType
+	{
+		Normal,
+		Critical
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZendaRa.StrategyGameKit
+{
+	public interface IHurtable
+	{
+		void Damage(DamageInfo info);
+	}
+}

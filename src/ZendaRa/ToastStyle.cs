@@ -1,0 +1,8 @@
+namespace ZendaRa
+{
+    public enum ToastStyle
+    {
+        Normal,
+        Warning
+    }
+}

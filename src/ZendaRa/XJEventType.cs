@@ -1,0 +1,7 @@
+namespace ZendaRa
+{
+    public enum XJEventType
+    {
+        CHARACTER_DEAD
+    }
+}
