@@ -9,20 +9,12 @@ namespace ZendaRa
     /// </summary>
     public class ResourceManager
     {
-        private static ResourceManager instance;
 
         private readonly Dictionary<string, List<GameObject>> poolDictionary = new Dictionary<string, List<GameObject>>();
 
         public static ResourceManager Instance
         {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new ResourceManager();
-                }
-                return instance;
-            }
+            get { return Singleton<ResourceManager>.Instance; }
         }
 
         /// <summary>

@@ -9,20 +9,12 @@ namespace ZendaRa.StrategyGameKit
 	{
 		private const string AUDIO_PATH = "Audio/";
 
-		private static AudioManager instance;
 
 		private AudioSource audioSource;
 
 		public static AudioManager Instance
 		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new AudioManager();
-				}
-				return instance;
-			}
+			get { return Singleton<AudioManager>.Instance; }
 		}
 
 		private AudioSource AudioSource

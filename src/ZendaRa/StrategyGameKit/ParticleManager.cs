@@ -15,18 +15,10 @@ namespace ZendaRa.StrategyGameKit
 		/// </summary>
 		private const float EFFECT_LIFETIME = 1f;
 
-		private static ParticleManager instance;
 
 		public static ParticleManager Instance
 		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new ParticleManager();
-				}
-				return instance;
-			}
+			get { return Singleton<ParticleManager>.Instance; }
 		}
 
 		/// <summary>
