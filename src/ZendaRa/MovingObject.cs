@@ -147,9 +147,7 @@ namespace ZendaRa
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;
-                    // Up moves along +y but is checked against minShift, so items moving up never
-                    // wrap; Down has the same mismatch with maxShift.
-                    case Direction.Up:
+                    case Direction.Down:
                         if (transformList[i].localPosition.y < minShift)
                         {
                             int toChangeIndex;
@@ -162,7 +160,7 @@ namespace ZendaRa
                         }
 
                         break;
-                    case Direction.Down:
+                    case Direction.Up:
                         if (transformList[i].localPosition.y > maxShift)
                         {
                             int toChangeIndex;
