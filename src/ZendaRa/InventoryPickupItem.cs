@@ -86,6 +86,7 @@ namespace ZendaRa
 
             // Cancels a pending TouchStart so a tap does not also begin a drag.
             StopAllCoroutines();
+            InventoryManager.ITEM_MOVEING = false;
 
             if (ItemStatus == InventoryItemStatus.IN_INVENTORY || ItemStatus == InventoryItemStatus.IN_TARGET_GROUP)
             {
