@@ -84,7 +84,8 @@ namespace ZendaRa
             if (InventoryManager.Instance.CurrentPickupItem != null)
                 return;
 
-            // Cancels a pending TouchStart so a tap does not also begin a drag.
+            // Cancels a pending TouchStart and lowers its flag, so a tap neither begins a drag nor
+            // blocks later presses.
             StopAllCoroutines();
             InventoryManager.ITEM_MOVEING = false;
 
