@@ -9,23 +9,6 @@ using ZendaRa.StrategyGameKit;
 
 public class BattleTests : SceneTest
 {
-    private CharacterLoader loader;
-
-    private List<Character> Spawn(string[] playerModels, string[] opponents)
-    {
-        if (loader == null)
-            loader = BattleScene.Create(DataPath);
-        CharacterDataConfig config = StrategyGameData.Instance.characterDataConfig;
-        loader.Init();
-        loader.GenerateOneTeam(playerModels.Select(m => config.AddCharacter(m)).ToArray(), -2f, CharacterType.Player);
-        loader.GenerateOneTeam(opponents, 3f, CharacterType.Opponent);
-        List<Character> all = loader.PlayerTeamList.Concat(loader.OpponentTeamList).ToList();
-        foreach (Character c in all)
-            c.Attacks.enabled = false;
-        Host.RunFrame(0.02f);
-        return all;
-    }
-
     private static void Place(Character c, float x)
     {
         c.transform.position = new Vector3(x, BattleScene.GroundTop, 0f);

@@ -8,19 +8,6 @@ using ZendaRa.StrategyGameKit;
 
 public class RangedAndHealTests : SceneTest
 {
-    private List<Character> Spawn(string[] playerModels, string[] opponents)
-    {
-        CharacterLoader loader = BattleScene.Create(DataPath);
-        CharacterDataConfig config = StrategyGameData.Instance.characterDataConfig;
-        loader.Init();
-        loader.GenerateOneTeam(playerModels.Select(m => config.AddCharacter(m)).ToArray(), -2f, CharacterType.Player);
-        loader.GenerateOneTeam(opponents, 3f, CharacterType.Opponent);
-        List<Character> all = loader.PlayerTeamList.Concat(loader.OpponentTeamList).ToList();
-        foreach (Character c in all)
-            c.Attacks.enabled = false;
-        return all;
-    }
-
     [Fact]
     public void ProjectilesPassTheTeammateAndHitOpponentsByTheirPassType()
     {
