@@ -206,4 +206,16 @@ public class InventoryTests : SceneTest
         Assert.Empty(manager.SelectedItemIDSet);
         Assert.False(a.gameObject.activeSelf || b.gameObject.activeSelf || c.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void SlottedItemWithNoShownCellDroppedAwayGoesToThePoolAndFreesPresses()
+    {
+        Build(new[] { 9, -1, -1, -1 });
+        InventoryPickupItem item = manager.selectedItemArray[0];
+        Drag(item, 3f, 0f);
+        Assert.False(item.gameObject.activeSelf);
+        Assert.Equal(InventoryItemStatus.IN_INVENTORY, item.ItemStatus);
+        Assert.Empty(manager.SelectedItemIDSet);
+        AssertSlots(null, null, null, null);
+    }
 }

@@ -380,6 +380,8 @@ namespace ZendaRa
                     scrollRect.enabled = true;
                     currentPickupItem = null;
                     HightLightSelectedFrame();
+
+                    ITEM_MOVEING = false;
                 }
                 else
                 {
