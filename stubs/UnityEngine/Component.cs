@@ -105,15 +105,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine coroutine)
-        {
-            if (coroutine != null)
-            {
-                coroutine.done = true;
-                coroutines.Remove(coroutine);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines)

@@ -95,8 +95,6 @@ namespace UnityEngine
     {
         internal string stateName;
 
-        public float normalizedTime { get; internal set; }
-
         public bool IsName(string name)
         {
             return stateName == name;
@@ -117,7 +115,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             state.stateName = stateName;
-            state.normalizedTime = normalizedTime;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -16,11 +16,6 @@ namespace UnityEngine
         {
             get { return (float)StandIn.Host.Time; }
         }
-
-        public static int frameCount
-        {
-            get { return StandIn.Host.FrameCount; }
-        }
     }
 
     public static class Debug
@@ -50,12 +45,6 @@ namespace UnityEngine
     {
         [SerializeField]
         private int m_Mask;
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
 
         public static implicit operator int(LayerMask mask)
         {
@@ -89,7 +78,6 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     /// <summary>Pointer and touches as the host sets them in StandIn.Host.</summary>
