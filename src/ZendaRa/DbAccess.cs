@@ -16,7 +16,7 @@ namespace ZendaRa
             connection.Open();
         }
 
-        private SqliteCommand CreateCommand(string sql, string[] columns, object[] values)
+        private SqliteCommand CreateCommand(string sql, object[] values)
         {
             SqliteCommand command = connection.CreateCommand();
             command.CommandText = sql;
@@ -28,11 +28,24 @@ namespace ZendaRa
         }
 
         /// <summary>
+        /// "column=@pN" for each column, N its index, naming the value parameter that goes with it.
+        /// </summary>
+        private static string[] ColumnTests(string[] columns)
+        {
+            string[] tests = new string[columns.Length];
+            for (int i = 0; i < columns.Length; i++)
+            {
+                tests[i] = columns[i] + "=@p" + i;
+            }
+            return tests;
+        }
+
+        /// <summary>
         /// Runs SQL without values, such as the schema.
         /// </summary>
         public void ExecuteNonQuery(string sql)
         {
-            using (SqliteCommand command = CreateCommand(sql, null, null))
+            using (SqliteCommand command = CreateCommand(sql, null))
             {
                 command.ExecuteNonQuery();
             }
@@ -43,7 +56,7 @@ namespace ZendaRa
         /// </summary>
         public SqliteDataReader ReadFullTable(string tableName, string condition)
         {
-            return CreateCommand("SELECT * FROM " + tableName + condition, null, null).ExecuteReader();
+            return CreateCommand("SELECT * FROM " + tableName + condition, null).ExecuteReader();
         }
 
         /// <summary>
@@ -63,13 +76,8 @@ namespace ZendaRa
 
         private int Update(string tableName, string[] columns, object[] values, string condition)
         {
-            string[] assignments = new string[columns.Length];
-            for (int i = 0; i < columns.Length; i++)
-            {
-                assignments[i] = columns[i] + "=@p" + i;
-            }
-            string sql = "UPDATE " + tableName + " SET " + string.Join(",", assignments) + " WHERE" + condition;
-            using (SqliteCommand command = CreateCommand(sql, columns, values))
+            string sql = "UPDATE " + tableName + " SET " + string.Join(",", ColumnTests(columns)) + " WHERE" + condition;
+            using (SqliteCommand command = CreateCommand(sql, values))
             {
                 return command.ExecuteNonQuery();
             }
@@ -86,7 +94,7 @@ namespace ZendaRa
                 names[i] = "@p" + i;
             }
             string sql = "INSERT INTO " + tableName + " (" + string.Join(",", columns) + ") VALUES (" + string.Join(",", names) + ")";
-            return CreateCommand(sql, columns, values).ExecuteReader();
+            return CreateCommand(sql, values).ExecuteReader();
         }
 
         /// <summary>
@@ -94,12 +102,7 @@ namespace ZendaRa
         /// </summary>
         public int Delete(string tableName, string[] columns, string[] values)
         {
-            string[] tests = new string[columns.Length];
-            for (int i = 0; i < columns.Length; i++)
-            {
-                tests[i] = columns[i] + "=@p" + i;
-            }
-            using (SqliteCommand command = CreateCommand("DELETE FROM " + tableName + " WHERE " + string.Join(" AND ", tests), columns, values))
+            using (SqliteCommand command = CreateCommand("DELETE FROM " + tableName + " WHERE " + string.Join(" AND ", ColumnTests(columns)), values))
             {
                 return command.ExecuteNonQuery();
             }
@@ -115,7 +118,7 @@ namespace ZendaRa
         /// </summary>
         public string GetLastInsertRowId()
         {
-            using (SqliteCommand command = CreateCommand("SELECT last_insert_rowid()", null, null))
+            using (SqliteCommand command = CreateCommand("SELECT last_insert_rowid()", null))
             {
                 return command.ExecuteScalar() + string.Empty;
             }
