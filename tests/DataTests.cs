@@ -133,7 +133,8 @@ public class DataTests : SceneTest
         config = Restart().characterDataConfig;
         CharacterData cd = config.characterDataDictionary[archer];
         Assert.Equal(new object[] { archer, "101", 90f, 18f, 2f, 1 }, new object[] { cd.id, cd.modelId, cd.MaxBlood, cd.AttackValue, cd.DefenceValue, cd.quality });
-        Assert.Equal("103", config.characterDataDictionary[healer].modelId);
+        CharacterData healerData = config.characterDataDictionary[healer];
+        Assert.Equal(new object[] { "103", 7f, config.characterDataModelDictionary["103"].MaxBlood }, new object[] { healerData.modelId, healerData.DefenceValue, healerData.MaxBlood });
         cd.MaxBlood = 200;
         cd.AttackValue = 25;
         cd.DefenceValue = 6;

@@ -49,6 +49,22 @@ namespace ZendaRa.StrategyGameKit
 					CharacterData cd = new CharacterData();
 					cd.Clone(characterDataModelDictionary[modelId]);
 					cd.id = id;
+					// A stat column that no setter has written is NULL and keeps the template's value.
+					int blood = sqReader.GetOrdinal("blood");
+					int attackValue = sqReader.GetOrdinal("attack_value");
+					int defenceValue = sqReader.GetOrdinal("defence_value");
+					if (!sqReader.IsDBNull(blood))
+					{
+						cd.SetMaxBlood(sqReader.GetFloat(blood));
+					}
+					if (!sqReader.IsDBNull(attackValue))
+					{
+						cd.SetAttackValue(sqReader.GetFloat(attackValue));
+					}
+					if (!sqReader.IsDBNull(defenceValue))
+					{
+						cd.SetDefenceValue(sqReader.GetFloat(defenceValue));
+					}
 					characterDataDictionary.Add(cd.id, cd);
 					cd.dbAccess = dbAccess;
 				}
