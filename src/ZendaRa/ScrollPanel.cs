@@ -158,8 +158,8 @@ namespace ZendaRa
             else
             {
                 // Chosen landing: scrollRange full laps plus the step from the current index to
-                // the destination.
-                moveCount = scrollRange * itemCount + (distination - selectItemIndex);
+                // the destination in the direction of the spin.
+                moveCount = scrollRange * itemCount + (moveDirection == Direction.Left ? distination - selectItemIndex : selectItemIndex - distination);
                 distance = moveCount * spacingInWorldSpace;
             }
 
@@ -169,13 +169,12 @@ namespace ZendaRa
                 OnComplete(() =>
                 {
                     stopRunning = true;
+                    // A left spin moves to higher indexes, a right spin to lower ones.
+                    int step = moveDirection == Direction.Left ? moveCount : -moveCount;
+                    SetPosition(((selectItemIndex + step) % itemCount + itemCount) % itemCount);
                     if(completeCallback != null)
                     {
-                        // Only when a callback is given are selectItemIndex and the layout updated
-                        // after the spin.
-                        completeCallback.Invoke(moveCount % itemCount);
-                        selectItemIndex = (moveCount + selectItemIndex) % itemCount;
-                        SetPosition(selectItemIndex);
+                        completeCallback.Invoke(selectItemIndex);
                     }
                 });
         }
