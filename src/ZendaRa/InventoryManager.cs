@@ -76,7 +76,7 @@ namespace ZendaRa
             Instance = this;
         }
 
-        private void OnDestoy()
+        private void OnDestroy()
         {
             Instance = null;
         }

@@ -44,8 +44,6 @@ namespace ZendaRa
 
             for (int i = 0; i < count; i++)
             {
-                // A null prefab is skipped, which leaves transformList shorter than count and
-                // makes Update index past its end.
                 GameObject prefab = prefabArray[UnityEngine.Random.Range(0, prefabArray.Length)];
 
                 if (prefab == null)
@@ -110,12 +108,12 @@ namespace ZendaRa
 
         public void Update()
         {
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < transformList.Count; i++)
             {
                 transformList[i].Translate(moveVector3 * Time.deltaTime * moveVelocityFractor);   
             }
 
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < transformList.Count; i++)
             {
                 // With randomShow, the gap after a wrap varies between half and one and a half
                 // times distance.
@@ -127,7 +125,7 @@ namespace ZendaRa
                         {
                             int toChangeIndex;
                             if (i == 0)
-                                toChangeIndex = count - 1;
+                                toChangeIndex = transformList.Count - 1;
                             else
                                 toChangeIndex = i - 1;
                             transformList[i].localPosition = new Vector3(transformList[toChangeIndex].localPosition.x + change, 0, 0);
@@ -139,7 +137,7 @@ namespace ZendaRa
                         if (transformList[i].localPosition.x > maxShift)
                         {
                             int toChangeIndex;
-                            if (i == count - 1)
+                            if (i == transformList.Count - 1)
                                 toChangeIndex = 0;
                             else
                                 toChangeIndex = i + 1;
@@ -152,7 +150,7 @@ namespace ZendaRa
                         {
                             int toChangeIndex;
                             if (i == 0)
-                                toChangeIndex = count - 1;
+                                toChangeIndex = transformList.Count - 1;
                             else
                                 toChangeIndex = i - 1;
                             transformList[i].localPosition = new Vector3(0, transformList[toChangeIndex].localPosition.y + change, 0);
@@ -164,7 +162,7 @@ namespace ZendaRa
                         if (transformList[i].localPosition.y > maxShift)
                         {
                             int toChangeIndex;
-                            if (i == count - 1)
+                            if (i == transformList.Count - 1)
                                 toChangeIndex = 0;
                             else
                                 toChangeIndex = i + 1;
