@@ -45,14 +45,21 @@ public class MiscTests : SceneTest
         Assert.Equal(0, panel.selectItemIndex);
         Run(0.6f);
         Assert.Equal(3, landed);
-        Assert.Equal(3, panel.selectItemIndex);
         Assert.Equal(0f, cells[3].position.x, 3);
 
-        landed = -1;
+        panel.DoScroll(i => landed = i, Direction.Right, 1);
+        Run(1.1f);
+        Assert.Equal(1, landed);
+        Assert.Equal(0f, cells[1].position.x, 3);
+        panel.DoScroll(null, Direction.Left, 6);
+        Run(1.1f);
+        Assert.Equal(6, panel.selectItemIndex);
+        Assert.Equal(0f, cells[6].position.x, 3);
+
         panel.DoScroll(i => landed = i);
         Run(1.1f);
-        Assert.InRange(landed, 0, 7);
-        Assert.Equal(0f, cells[panel.selectItemIndex].position.x, 3);
+        Assert.Equal(panel.selectItemIndex, landed);
+        Assert.Equal(0f, cells[landed].position.x, 3);
 
         panel.SetPosition(0);
         Assert.Equal(0f, strip.localPosition.x);
@@ -69,19 +76,30 @@ public class MiscTests : SceneTest
     public void MovingObjectWrapsInEveryDirection()
     {
         GameObject prefab = Host.NewPrefab("Bg/Tree");
-        foreach (Direction d in new[] { Direction.Left, Direction.Right, Direction.Up, Direction.Down })
+        Direction[] directions = { Direction.Left, Direction.Right, Direction.Up, Direction.Down, Direction.Left };
+        Random.InitState(1);
+        for (int n = 0; n < directions.Length; n++)
         {
-            MovingObject strip = new MovingObject { prefabArray = new[] { prefab }, distance = 2f, count = 5, moveVelocityFractor = 3f, moveDirection = d, parent = new GameObject(d.ToString()).transform };
+            // The last strip has an empty slot, so Init makes fewer items than count.
+            Direction d = directions[n];
+            bool gaps = n == directions.Length - 1;
+            MovingObject strip = new MovingObject { prefabArray = gaps ? new[] { prefab, null } : new[] { prefab }, distance = 2f, count = 5, moveVelocityFractor = 3f, moveDirection = d, parent = new GameObject(d.ToString()).transform };
             strip.Init();
             bool vertical = d == Direction.Up || d == Direction.Down;
+            float[] start = strip.TransformList.Select(t => t.localPosition.x).ToArray();
             for (int f = 0; f < 300; f++)
             {
                 Host.RunFrame(0.02f);
                 strip.Update();
                 float[] at = strip.TransformList.Select(t => vertical ? t.localPosition.y : t.localPosition.x).OrderBy(v => v).ToArray();
                 Assert.All(at, v => Assert.InRange(v, -6.01f, 6.01f));
-                for (int i = 1; i < at.Length; i++)
+                for (int i = 1; i < at.Length && !gaps; i++)
                     Assert.Equal(2f, at[i] - at[i - 1], 3);
+            }
+            if (gaps)
+            {
+                Assert.InRange(start.Length, 1, 4);
+                Assert.NotEqual(start, strip.TransformList.Select(t => t.localPosition.x));
             }
         }
     }
