@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The health bar on the character root: fill shows blood / maxBlood, green for the player's team
-/// and red for the opponents, and flashes white for a critical hit.
+/// and red for the opponents; a blood change shown while critical is set turns it white until the
+/// next change.
 /// </summary>
 public class BloodPanel : MonoBehaviour
 {

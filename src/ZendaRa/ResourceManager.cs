@@ -9,7 +9,6 @@ namespace ZendaRa
     /// </summary>
     public class ResourceManager
     {
-
         private readonly Dictionary<string, List<GameObject>> poolDictionary = new Dictionary<string, List<GameObject>>();
 
         public static ResourceManager Instance

@@ -41,7 +41,6 @@ namespace StandIn
             GameObject copy = new GameObject(source.name);
             copy.active = source.activeSelf;
             copy.layer = source.layer;
-            copy.tag = source.tag;
             map[source] = copy;
             map[source.transform] = copy.transform;
             sources.Add(source.transform);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: active state, layer, tag and the component list, with the
+// Stand-in for UnityEngine.GameObject: active state, layer and the component list, with the
 // lifecycle calls (Awake, OnEnable, OnDisable) that Unity makes when components are added or the
 // object changes its active state.
 using System;
@@ -19,7 +19,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            tag = "Untagged";
             StandIn.Host.Attach(this, new RectTransform());
             StandIn.Host.gameObjects.Add(this);
         }
@@ -29,14 +28,7 @@ namespace UnityEngine
             get { return (Transform)components[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public int layer { get; set; }
-
-        public string tag { get; set; }
 
         public bool activeSelf
         {

@@ -67,11 +67,6 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return StandIn.Cloner.Instantiate(original, null);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             return StandIn.Cloner.Instantiate(original, parent);
@@ -80,11 +75,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)StandIn.Cloner.Instantiate(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)StandIn.Cloner.Instantiate(original, parent);
         }
 
         /// <summary>Destroyed at the end of the current frame.</summary>

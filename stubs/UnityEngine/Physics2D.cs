@@ -110,8 +110,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
-        public Vector2 point { get; set; }
-        public float distance { get; set; }
         public float fraction { get; set; }
     }
 
@@ -143,9 +141,7 @@ namespace UnityEngine
                 {
                     bestT = tMin;
                     best.collider = c;
-                    best.distance = tMin;
                     best.fraction = distance > 0f ? tMin / distance : 0f;
-                    best.point = origin + (Vector2)(dir * tMin);
                 }
             }
             return best;
@@ -161,29 +157,26 @@ namespace UnityEngine
             return tMin <= tMax;
         }
 
-        /// <summary>The colliders that the box touches along its path; distance 0 tests it where it stands.</summary>
+        /// <summary>The colliders that the box touches where it stands; the scripts cast with distance 0 only.</summary>
         public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
         {
-            Vector2 end = origin + direction * distance;
-            Vector2 center = (origin + end) / 2f;
-            Vector2 half = new Vector2(size.x / 2f + Math.Abs(end.x - origin.x) / 2f, size.y / 2f + Math.Abs(end.y - origin.y) / 2f);
             int count = 0;
             foreach (Collider2D c in Colliders(layerMask))
             {
-                if (count < results.Length && c.Overlaps(center, half))
-                    results[count++] = new RaycastHit2D { collider = c, point = c.WorldCenter };
+                if (count < results.Length && c.Overlaps(origin, size / 2f))
+                    results[count++] = new RaycastHit2D { collider = c };
             }
             return count;
         }
 
-        /// <summary>The colliders that the circle touches where it stands (distance 0 is an overlap test).</summary>
+        /// <summary>The colliders that the circle touches where it stands; the scripts cast with distance 0 only.</summary>
         public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
         {
             int count = 0;
             foreach (Collider2D c in Colliders(layerMask))
             {
-                if (count < results.Length && c.OverlapsCircle(origin + direction * distance, radius))
-                    results[count++] = new RaycastHit2D { collider = c, point = c.WorldCenter };
+                if (count < results.Length && c.OverlapsCircle(origin, radius))
+                    results[count++] = new RaycastHit2D { collider = c };
             }
             return count;
         }

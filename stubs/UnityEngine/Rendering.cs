@@ -127,15 +127,11 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>No audio device: playing records the clip.</summary>
+    /// <summary>No audio device: playing makes no sound.</summary>
     public class AudioSource : Behaviour
     {
-        [NonSerialized]
-        public readonly List<AudioClip> played = new List<AudioClip>();
-
         public void PlayOneShot(AudioClip clip)
         {
-            played.Add(clip);
         }
     }
 

@@ -9,7 +9,6 @@ namespace ZendaRa.StrategyGameKit
 	{
 		private const string AUDIO_PATH = "Audio/";
 
-
 		private AudioSource audioSource;
 
 		public static AudioManager Instance

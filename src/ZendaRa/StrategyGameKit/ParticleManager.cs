@@ -15,7 +15,6 @@ namespace ZendaRa.StrategyGameKit
 		/// </summary>
 		private const float EFFECT_LIFETIME = 1f;
 
-
 		public static ParticleManager Instance
 		{
 			get { return Singleton<ParticleManager>.Instance; }
