@@ -45,6 +45,7 @@ public class MiscTests : SceneTest
         Assert.Equal(0, panel.selectItemIndex);
         Run(0.6f);
         Assert.Equal(3, landed);
+        Assert.Equal(3, panel.selectItemIndex);
         Assert.Equal(0f, cells[3].position.x, 3);
 
         panel.DoScroll(i => landed = i, Direction.Right, 1);

@@ -146,6 +146,8 @@ namespace ZendaRa
             this.moveDirection = moveDirection;
             stopRunning = false;
 
+            int direction = moveDirection == Direction.Left? -1 : 1;
+
             int moveCount;
             float distance;
             if (distination == -1)
@@ -159,19 +161,16 @@ namespace ZendaRa
             {
                 // Chosen landing: scrollRange full laps plus the step from the current index to
                 // the destination in the direction of the spin.
-                moveCount = scrollRange * itemCount + (moveDirection == Direction.Left ? distination - selectItemIndex : selectItemIndex - distination);
+                moveCount = scrollRange * itemCount - direction * (distination - selectItemIndex);
                 distance = moveCount * spacingInWorldSpace;
             }
-
-            int direction = moveDirection == Direction.Left? -1 : 1;
 
             containerRT.DOBlendableMoveBy(new Vector3(direction * distance, 0, 0), scrollTime).SetEase(Ease.InOutQuint).
                 OnComplete(() =>
                 {
                     stopRunning = true;
-                    // A left spin moves to higher indexes, a right spin to lower ones.
-                    int step = moveDirection == Direction.Left ? moveCount : -moveCount;
-                    SetPosition(((selectItemIndex + step) % itemCount + itemCount) % itemCount);
+                    // The centred index moves against the strip: up for a left spin, down for a right one.
+                    SetPosition(((selectItemIndex - direction * moveCount) % itemCount + itemCount) % itemCount);
                     if(completeCallback != null)
                     {
                         completeCallback.Invoke(selectItemIndex);
