@@ -163,10 +163,10 @@ public class DetailPanel : MonoBehaviour {
                 break;
         }
 
-        // Destroy is deferred to end of frame, so GetChild(0) keeps returning the same child while
-        // childCount stays unchanged, and every old model gets queued.
+        // Destroy is deferred to end of frame, so childCount stays unchanged and GetChild(i)
+        // queues every old model.
         for (int i = 0; i < spineArea.childCount; i++)
-            Destroy(spineArea.GetChild(0).gameObject);
+            Destroy(spineArea.GetChild(i).gameObject);
 
         // The loaded prefab is the in-game unit, so its gameplay parts are removed below to leave
         // a display-only model.
@@ -264,7 +264,7 @@ public class DetailPanel : MonoBehaviour {
         }
 
         for (int i = 0; i < spineArea.childCount; i++)
-            Destroy(spineArea.GetChild(0).gameObject);
+            Destroy(spineArea.GetChild(i).gameObject);
 
         GameObject photo = Instantiate(Resources.Load(characterData.resourcePath), spineArea) as GameObject;
         photo.transform.localPosition = Vector3.zero;

@@ -90,8 +90,8 @@ public class StrategyGameProfile
                 goldRefreshEvent(deltaVal);
             }
 
-            // Setters always target row 0, whatever id holds.
-            int rlt = dbAccess.UpdateInto("profile", new string[] { "gold" }, new int[] { gold }, " id=0");
+            // Setters update the row of this profile's id.
+            int rlt = dbAccess.UpdateInto("profile", new string[] { "gold" }, new int[] { gold }, " id=" + id);
             // No row was updated, so the whole profile is written as a new row.
             if (rlt == 0)
             {
@@ -109,7 +109,7 @@ public class StrategyGameProfile
         set
         {
             missionDay = value;
-            int rlt = dbAccess.UpdateInto("profile", new string[] { "mission_day" }, new int[] { missionDay }, " id=0");
+            int rlt = dbAccess.UpdateInto("profile", new string[] { "mission_day" }, new int[] { missionDay }, " id=" + id);
             if (rlt == 0)
             {
                 InsertToDatabase();
@@ -126,7 +126,7 @@ public class StrategyGameProfile
         set
         {
             accumulatedDay = value;
-            int rlt = dbAccess.UpdateInto("profile", new string[] { "accumulated_day" }, new int[] { accumulatedDay }, " id=0");
+            int rlt = dbAccess.UpdateInto("profile", new string[] { "accumulated_day" }, new int[] { accumulatedDay }, " id=" + id);
             if (rlt == 0)
             {
                 InsertToDatabase();
@@ -145,7 +145,7 @@ public class StrategyGameProfile
 		set
 		{
 			huntDay = value;
-			int rlt = dbAccess.UpdateInto("profile", new string[] { "hunt_day" }, new int[] { huntDay }, " id=0");
+			int rlt = dbAccess.UpdateInto("profile", new string[] { "hunt_day" }, new int[] { huntDay }, " id=" + id);
 			if (rlt == 0)
 			{
 				InsertToDatabase();
@@ -163,7 +163,7 @@ public class StrategyGameProfile
         set
         {
             adsCount = value;
-            int rlt = dbAccess.UpdateInto("profile", new string[] { "ads_count" }, new int[] { adsCount }, " id=0");
+            int rlt = dbAccess.UpdateInto("profile", new string[] { "ads_count" }, new int[] { adsCount }, " id=" + id);
             if (rlt == 0)
             {
                 InsertToDatabase();
@@ -223,7 +223,7 @@ public class StrategyGameProfile
     public void ResetData()
     {
         // Resets progress to 40 gold and day 0; ads_count is left unchanged.
-        dbAccess .UpdateInto("profile", new string[] { "gold", "mission_day", "accumulated_day", "hunt_day" }, new int[] { 40, 0, 0, 0}, " id=0");
+        dbAccess .UpdateInto("profile", new string[] { "gold", "mission_day", "accumulated_day", "hunt_day" }, new int[] { 40, 0, 0, 0}, " id=" + id);
 
         // These keys are read before DeleteAll so they survive the reset.
         int historyBestScore = PlayerPrefs.GetInt("historybestscore");

@@ -147,6 +147,9 @@ public class BattleTests : SceneTest
         Host.RunFrame(0.02f);
         Assert.Equal(CharacterState.BEATUP, lifted.State);
         Assert.Equal(CharacterState.DAMAGED, staggered.State);
+        int facing = staggered.LastFacedDirection;
+        staggered.SwitchDirection();
+        Assert.Equal(facing, staggered.LastFacedDirection);
         float top = lifted.transform.position.y;
         for (int frame = 0; frame < 100; frame++)
         {

@@ -159,6 +159,7 @@ public class InventoryTests : SceneTest
         InventoryPickupItem copy = manager.CurrentPickupItem;
         Finger(TouchPhase.Moved, 0.2f, 3f);
         Finger(TouchPhase.Ended, 0.2f, 3f);
+        Finger(TouchPhase.Ended, 0.2f, 3f);
         Assert.Same(copy, manager.selectedItemArray[0]);
         Assert.True(old.gameObject.activeSelf);
         Run(0.1f);
@@ -172,6 +173,7 @@ public class InventoryTests : SceneTest
         Hold(home);
         InventoryPickupItem carried = manager.CurrentPickupItem;
         Finger(TouchPhase.Moved, 3f, 0f);
+        Finger(TouchPhase.Ended, 3f, 0f);
         Finger(TouchPhase.Ended, 3f, 0f);
         Assert.True(carried.gameObject.activeSelf);
         Run(0.3f);

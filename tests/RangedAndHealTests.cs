@@ -34,6 +34,24 @@ public class RangedAndHealTests : SceneTest
         Assert.Equal(167f - (18f * 0.8f - 5f), front.Blood, 3);
         Assert.Equal(150f - (18f * 0.8f - 4f), back.Blood, 3);
         Assert.Equal(knight.MaxBlood, knight.Blood);
+
+        // A delayed box lands where the arrow hit, though the pooled arrow flies again meanwhile.
+        StrategyGameData.Instance.attackDataConfig.damageBoxDataDictionary["box_arrow"].delayTime = 0.1f;
+        ProjectileData arrowData = StrategyGameData.Instance.attackDataConfig.projectileDataDictionary["proj_arrow"];
+        Projectile.CreateProjectile(arrowData, archer, archer.RightSidesPosition, 1);
+        while (arrow.activeSelf)
+            Host.RunFrame(0.02f);
+        float blood = front.Blood;
+        Assert.Same(arrow, ResourceManager.Instance.GetObjectFromPool("Projectiles/Arrow"));
+        arrow.transform.position = new Vector3(-20f, 0f, 0f);
+        Run(0.2f);
+        Assert.Equal(blood - (18f - 5f), front.Blood, 3);
+
+        ResourceManager.Instance.ReturnObjectToPool(arrow);
+        arrowData.boxType = BoxType.Circle;
+        arrowData.startOffset = new Vector2(0.5f, 0f);
+        Projectile.CreateProjectile(arrowData, archer, archer.RightSidesPosition, 1);
+        Assert.Equal(new Vector2(0.5f - 0.15f, 0f), arrow.GetComponent<CircleCollider2D>().offset);
     }
 
     [Fact]
@@ -52,15 +70,15 @@ public class RangedAndHealTests : SceneTest
         DamageBox.CreateDamageBox(heal, healer, new Vector3(0f, BattleScene.GroundTop + 0.5f, 0f), 1);
         Run(0.5f);
         Assert.NotNull(wounded.GetComponent<BuffCure>());
-        Assert.Equal(100f + 4f + 5f, wounded.Blood);
+        Assert.Equal(100f + 5f, wounded.Blood);
         Run(1f);
-        Assert.Equal(114f, wounded.Blood);
+        Assert.Equal(110f, wounded.Blood);
         Run(1f);
-        Assert.Equal(119f, wounded.Blood);
+        Assert.Equal(115f, wounded.Blood);
         Assert.Equal(healer.MaxBlood, healer.Blood);
-        Assert.Equal(52f, dead.Blood);
+        Assert.Equal(50f, dead.Blood);
         Run(1f);
-        Assert.Equal(119f, wounded.Blood);
+        Assert.Equal(115f, wounded.Blood);
         Assert.Null(wounded.GetComponent<BuffCure>());
     }
 }

@@ -52,6 +52,12 @@ namespace ZendaRa
 
         private InventoryPickupItem currentPickupItem;
 
+        /// <summary>
+        /// True while a dropped item flies to its place, so that a tap meanwhile does not drop it
+        /// again.
+        /// </summary>
+        private bool dropSettling;
+
         private InventoryPickupItem ipi;
 
         private RectTransform rectTransform;
@@ -103,6 +109,15 @@ namespace ZendaRa
         private void OnEnable()
         {
             ITEM_MOVEING = false;
+
+            // A carried item goes back to the pool, and the list is freed and rebuilt, so that its
+            // source cell is no longer greyed.
+            if (currentPickupItem != null)
+            {
+                ResourceManager.Instance.ReturnTransformToPool(currentPickupItem.transform);
+                scrollRect.enabled = true;
+                scrollRect.RefreshCells();
+            }
 
             currentPickupItem = null;
 
@@ -341,8 +356,10 @@ namespace ZendaRa
                         }
                         else
                         {
+                            dropSettling = true;
                             removeItem.transform.DOMove(removeItemTargetTransform.position, 0.05f).OnComplete(() =>
                             {
+                                dropSettling = false;
                                 removeItem.ItemStatus = InventoryItemStatus.IN_INVENTORY;
                                 removeItem.IndexAtTargetGroup = -1;
 
@@ -385,8 +402,10 @@ namespace ZendaRa
                 }
                 else
                 {
+                    dropSettling = true;
                     currentPickupItem.transform.DOMove(removeItemTargetTransform.position, 0.2f).OnComplete(() =>
                     {
+                        dropSettling = false;
                         scrollRect.enabled = true;
 
                         currentPickupItem.ItemStatus = InventoryItemStatus.IN_INVENTORY;
@@ -486,7 +505,7 @@ namespace ZendaRa
 
         private void Update()
         {
-            if (currentPickupItem != null)
+            if (currentPickupItem != null && !dropSettling)
             {
                 // Touch input only; MouseMove and MouseUp run just for a single touch, so two or
                 // more fingers freeze the drag.

@@ -512,11 +512,11 @@ namespace ZendaRa.StrategyGameKit
 
 		public virtual void SwitchDirection()
 		{
-			// The facing flips even when the early return below skips the collider and movement
-			// updates. A damaged or dead character therefore changes only the stored direction.
-			currentFacingDirection = -1 * currentFacingDirection;
+			// A damaged or dead character keeps its facing, so the facing, the colliders and the
+			// movements always flip together.
 			if(State == CharacterState.DAMAGED || State == CharacterState.DEAD || movements == null)
 				return;
+			currentFacingDirection = -1 * currentFacingDirection;
 
 			if(switchCollidersOnDirectionChange)
 				SwitchColliders();

@@ -53,8 +53,8 @@ namespace ZendaRa.StrategyGameKit
 			}
 			ParticleManager.Instance.PlayEffect(dbData.targetEffectId, damageBoxPosition, character.transform, -dir);
 			// Damage is attack times rate minus defence; with attack 10, rate 1.5 and defence 3 it
-			// is 12. A negative result is not clamped here, so it raises Blood.
-			float attack = attacker.AttackValue * dbData.damageRate - character.DefenceValue;
+			// is 12. A defence above that makes it 0, so a hit never raises Blood.
+			float attack = Mathf.Max(0f, attacker.AttackValue * dbData.damageRate - character.DefenceValue);
 
 			// critical
 

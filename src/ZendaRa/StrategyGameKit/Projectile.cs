@@ -77,7 +77,7 @@ namespace ZendaRa.StrategyGameKit
 								}
 								circleCollider.radius = projectileData.boxSize.x / 2;
 								circleCollider.isTrigger = true;
-								circleCollider.offset = new Vector2(projectileData.offset.x - projectileData.boxSize.x / 2, projectileData.startOffset.y);
+								circleCollider.offset = new Vector2(projectileData.startOffset.x - projectileData.boxSize.x / 2, projectileData.startOffset.y);
 								break;
 						}
 						
@@ -168,6 +168,10 @@ namespace ZendaRa.StrategyGameKit
 				}
 				
 				protected virtual IEnumerator LauchDamageBox(string[] damageBoxArray){
+						// Damage spawns at the collider point of the hit, read before any delay,
+						// since the pooled object may fly again for another owner meanwhile.
+						Vector3 basePosition = transform.position;
+						int direction = transform.localScale.x > 0 ? 1 : -1;
 						for(int i = 0; i < damageBoxArray.Length; i ++){
 								string damageBoxId = damageBoxArray[i];
 								DamageBoxData damageBoxData = StrategyGameData.Instance.attackDataConfig.damageBoxDataDictionary[damageBoxId];	
@@ -176,10 +180,6 @@ namespace ZendaRa.StrategyGameKit
 										yield return new WaitForSeconds(damageBoxData.delayTime);
 								}
 								
-								// Damage spawns at the collider point, read after the delay, so it
-								// follows the projectile's current position.
-								Vector3 basePosition = transform.position;
-								int direction = transform.localScale.x > 0 ? 1 : -1;
 								Vector3 colliderPosition = basePosition + new Vector3(direction * projectileData.startOffset.x, projectileData.startOffset.y, 0);
 								ParticleManager.Instance.PlayEffect(damageBoxData.effectId, colliderPosition, character.transform, direction);				
 								DamageBox.CreateDamageBox(damageBoxData,character,colliderPosition,direction);			
