@@ -72,7 +72,7 @@ namespace ZendaRa.StrategyGameKit
 
 			characterQualityList = new List<List<string>>();
 			// There are four quality buckets, so a template quality outside 0..3 throws.
-			for(int i = 0; i < 4; ++i)
+			for(int i = 0; i < MAX_QUALITY_LENGTH; ++i)
 			{
                 characterQualityList.Add(new List<string>());
 			}
