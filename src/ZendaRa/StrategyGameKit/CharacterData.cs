@@ -66,7 +66,7 @@ namespace ZendaRa.StrategyGameKit
                 maxBlood = value;
                 // The id is put into the where clause as raw text, so it has to be a numeric row
                 // id.
-                int rlt = dbAccess.UpdateInto("character", new string[] { "blood" }, new string[] { maxBlood + string.Empty }, " id=" + id);
+                dbAccess.UpdateInto("character", new string[] { "blood" }, new string[] { maxBlood + string.Empty }, " id=" + id);
             }
         }
 
@@ -88,7 +88,7 @@ namespace ZendaRa.StrategyGameKit
             set
             {
                 attackValue = value;
-                int rlt = dbAccess.UpdateInto("character", new string[] { "attack_value" }, new string[] { attackValue + string.Empty }, " id=" + id);
+                dbAccess.UpdateInto("character", new string[] { "attack_value" }, new string[] { attackValue + string.Empty }, " id=" + id);
             }
         }
 
@@ -107,7 +107,7 @@ namespace ZendaRa.StrategyGameKit
             set
             {
                 defenceValue = value;
-                int rlt = dbAccess.UpdateInto("character", new string[] { "defence_value" }, new string[] { defenceValue + string.Empty }, " id=" + id);
+                dbAccess.UpdateInto("character", new string[] { "defence_value" }, new string[] { defenceValue + string.Empty }, " id=" + id);
             }
         }
 

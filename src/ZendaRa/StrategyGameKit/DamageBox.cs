@@ -229,7 +229,6 @@ namespace ZendaRa.StrategyGameKit
 								
 								switch(data.buffType){
 								case BuffType.Cure:
-										GameObject obj = character.gameObject;
 										buff = character.gameObject.AddComponent<BuffCure>();
 										buff.Init(data, character);
 										// 1 when the box is to the right of the healed character,

@@ -44,8 +44,6 @@ namespace ZendaRa.StrategyGameKit
 
 				public override bool DoMove(){
 
-						float speed = this.speed;
-				
 						switch(character.moveDirection.horizontalDirection){
 						case Direction.Right:
 								character.SetVelocityX(speed);
