@@ -77,7 +77,7 @@ public class GoldPanel : MonoBehaviour
             if (time > 0.5f)
             {
                 oldGold = newGold;
-                oldGoldInt = (int)StrategyGameData.Instance.profile.Gold;
+                oldGoldInt = StrategyGameData.Instance.profile.Gold;
                 goldText.text = oldGoldInt + string.Empty;
                 // Updates stop once play is false, and the first frame past 0.5 s ends playback,
                 // so the tip is hidden only if that frame already passed 0.7 s.

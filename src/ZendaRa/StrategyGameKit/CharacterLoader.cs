@@ -90,7 +90,7 @@ namespace ZendaRa.StrategyGameKit
                 string resourcePath = dataDictionary[roleId].resourcePath;
 
                 GameObject roleIdTemplate = Resources.Load (resourcePath) as GameObject;
-                GameObject roleIdGo = Object.Instantiate(roleIdTemplate) as GameObject;
+                GameObject roleIdGo = Object.Instantiate(roleIdTemplate);
                 roleIdGo.transform.localScale = Vector3.one;
                 Character character = roleIdGo.GetComponent<Character>();
 

@@ -50,13 +50,13 @@ namespace ZendaRa.StrategyGameKit
 			if (Disabled)
                 return EmptyRaycastHit;
 		
-			Vector3 position	= (Vector3)WorldPosition;			
+			Vector3 position	= WorldPosition;			
 			// The ray direction follows the transform's rotation.
-			Vector3 direction	= Transform.rotation * (Vector3)GetDirection();
+			Vector3 direction	= Transform.rotation * GetDirection();
 			float length 		= Length + LookAhead;
 
             // Returns only the first hit, as a struct.
-            return Physics2D.Raycast((Vector2)position, (Vector2)direction, length, LayerMask);
+            return Physics2D.Raycast(position, direction, length, LayerMask);
 		}
         #endregion
 	}
