@@ -228,14 +228,12 @@ namespace ZendaRa
                 // 如果拖拽到一个非空的道具位置上,顺移到空位上,然后放下
                 else
                 {
-                    // Reuses the name of the public field totalCount but only means the number of
-                    // slots here.
-                    int totalCount = selectedItemArray.Length;
+                    int slotCount = selectedItemArray.Length;
                     int nextEmptyIndex = -1;
                     // 如果是从选中状态拖过来的,顺移
                     if (currentPickupItem.ItemStatus == InventoryItemStatus.OUT_TARGET_GROUP)
                     {
-                        for (int i = selectIndex; i < totalCount; i++)
+                        for (int i = selectIndex; i < slotCount; i++)
                         {
                             if (selectedItemArray[i] == null)
                             {

@@ -11,7 +11,7 @@ namespace ZendaRa.StrategyGameKit
 		/// </summary>
 		public class Attacks : Movement 
 		{
-				public const float MaxXGap = 1f;
+				public const float MaxYGap = 1f;
 				public const float MaxScreenBoundGap = 0.2f;
 				public List<AttackData> attacks;
 
@@ -166,7 +166,7 @@ namespace ZendaRa.StrategyGameKit
 
 				/// <summary>
 				/// Chooses the nearest living enemy by straight-line distance whose vertical offset
-				/// is within MaxXGap (1 unit). currentTarget is left null when none qualify.
+				/// is within MaxYGap (1 unit). currentTarget is left null when none qualify.
 				/// </summary>
 				public virtual void FindCandidateTarget(){
 						float minDistance = float.MaxValue;
@@ -178,7 +178,7 @@ namespace ZendaRa.StrategyGameKit
 								
 								Vector3 targetPosition = targetTeamList[i].transform.position;			
 
-								if(Mathf.Abs(transform.position.y - targetPosition.y) > MaxXGap){
+								if(Mathf.Abs(transform.position.y - targetPosition.y) > MaxYGap){
 										continue;
 								}
 								

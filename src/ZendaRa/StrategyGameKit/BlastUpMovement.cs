@@ -80,15 +80,15 @@ namespace ZendaRa.StrategyGameKit
 								// the climb ends at expectedJumpPeak: 0.5 left with g -20 gives
 								// about 4.47.
 								if(character.Velocity.y > 0 && expectedJumpPeak - character.transform.position.y > 0){								
-										float initialVelocity = Mathf.Sqrt(-2 * (expectedJumpPeak - character.transform.position.y)* character.Gravity);						
+										float velocityY = Mathf.Sqrt(-2 * (expectedJumpPeak - character.transform.position.y)* character.Gravity);						
 
 										// Floored at 0.001 units per frame so the climb never
 										// stalls just below the peak.
-										if(initialVelocity * TimeManager.FrameTime < 0.001f){							
-												initialVelocity = 0.001f / TimeManager.FrameTime;					
+										if(velocityY * TimeManager.FrameTime < 0.001f){							
+												velocityY = 0.001f / TimeManager.FrameTime;					
 										}						
 										
-										character.SetVelocityY(initialVelocity);				
+										character.SetVelocityY(velocityY);				
 								}else{											
 										character.AddVelocity(0,TimeManager.FrameTime * character.Gravity);							
 								}					
